@@ -438,3 +438,134 @@ public enum IAPType {
     PURCHASE,   //購買
     RESTORE     //恢復
 }
+/// <summary>
+/// 遊戲模式 (DataCtrl.currentMode)
+/// </summary>
+public enum GameMode
+{
+    CLASSIC,    //關卡模式
+    ENDLESS     //無盡模式
+}
+/// <summary>
+/// 關卡區域類型 (StageList.type)
+/// </summary>
+public enum LevelAreaType
+{
+    ENEMY_NORMAL,   //普通關卡
+    ENEMY_BOSS      //BOSS關卡
+}
+/// <summary>
+/// Saved player values; the PlayerPrefs key is the enum name.
+/// </summary>
+public enum DataObject
+{
+    COINSAMOUNT,        //金幣
+    STARSAMOUNT,        //星星
+    BESTSCORE,          //關卡模式最高分
+    BESTSCOREENDLESS,   //無盡模式最高分
+    BROKENBALLS,        //擊碎球數
+    CURRENTSTAGE,       //目前關卡
+    CURRENTSCENE,       //目前場次
+    CURRENTMODE,        //目前模式
+    SELECTEDTANK,       //選擇的汽車
+    FIRESPEEDLV,        //射速等級
+    FIREPOWERLV,        //攻擊力等級
+    COINSUPGRADELV,     //金幣獎勵等級
+    OFFLINECOINSLV,     //離線獎勵等級
+    DAILYREWARD,        //已簽到天數
+    CONTINUOUSLOGINDAYS,//連續登入天數
+    VIDEOADSAMOUNT,     //看廣告復活次數
+    DOUBLEADSAMOUNT,    //看廣告雙倍次數
+    SOUNDOFF,           //關閉音效
+    NOADS,              //去廣告
+    RESTORED,           //已恢復購買
+    LOGINTIME,          //登入時間
+    LASTLOGINTIME,      //上次登入日期
+    LASTSIGNINTIME,     //上次簽到日期
+    REGISTERDATE,       //註冊日期
+    CARSTATES,          //汽車狀態
+    SCENESTATES         //場次狀態
+}
+/// <summary>
+/// 通用設定 (Data/commonData)
+/// </summary>
+public class CommonData
+{
+    public int fsMax;               //射速上限
+    public int initFireSpeed;       //初始射速
+    public string emitterMoveSpeed; //汽車每幀移動距離
+    public string normalDpsRate;    //普通球數值上限(Dps倍數)
+    public string coinsBaojiRate;   //金幣暴擊機率
+    public string offlineCoinsBase; //每秒離線金幣
+    public string reviveTime;       //復活倒數秒數
+    public int bossStageInitCD;     //BOSS關卡初始CD
+    public int carAttrTotal;        //汽車屬性上限
+    public int endlessModeOpenLV;   //無盡模式開啟關卡
+    public int matchModeOpenLV;     //對戰模式開啟關卡
+}
+/// <summary>
+/// 多語系文字 (Localization/en)
+/// </summary>
+public class LocalizationData
+{
+    public string welcome;
+    public string connecting;
+    public string clickCollect;
+    public string congratulations;
+    public string collect;
+    public string collected;
+    public string doubleCoins;
+    public string dailyReward;
+    public string signDays;             //{0} 已簽到天數
+    public string continuousSignDays;   //{0} 連續登入天數
+    public string offlineReward;
+    public string offlineTips;
+    public string offlineTime;          //{0} 時 {1} 分 {2} 秒
+    public string offline;
+    public string speed;
+    public string power;
+    public string coins;
+    public string level;
+    public string up;
+    public string levelUp;
+    public string startShooting;
+    public string warning;
+    public string score;
+    public string highestScore;
+    public string living;
+    public string tapContinue;
+    public string continues;
+    public string revive;
+    public string nothanks;
+    public string home;
+    public string yourRank;
+    public string modeLevel;
+    public string modeEndless;
+    public string modeMatch;
+    public string endlessOpen;          //{0} 目前關卡 {1} 開啟關卡
+    public string gift;
+    public string restored;
+    public string open;
+    public string feedback;
+    public string feedbackTips;
+    public string survivability;
+    public string coinsability;
+    public string carDesc8;
+    public string carDesc9;
+    public string carDesc10;
+    public string carDesc11;
+    public string carDesc12;
+    public string buff_ice;
+    public string buff_mad;
+    public string buff_double;
+    public string buff_playerProtect;
+    public string buff_protect;
+    public string buff_move;
+    public string buff_gravity;
+    public string buff_limit;
+    public string buff_big;
+    public string buff_separate;
+    public string buff_slow;
+    public string[] sceneUnlockTypes;   //場次解鎖說明,依解鎖類型 {0} = parm1
+    public string[] carUnlockTypes;     //汽車解鎖說明,依解鎖類型 {0} = parm1
+}

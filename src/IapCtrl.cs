@@ -207,10 +207,14 @@ public class IapCtrl : MonoBehaviour, IStoreListener {
 	}
 
 	void PurchaseStart(){
+		isPurchasing = true;
+		if (callbackLoading != null) callbackLoading (true);
 	}
 
 	void PurchaseReset(){
 		DataCtrl.Instance.iapType = IAPType.NONE;
+		isPurchasing = false;
+		if (callbackLoading != null) callbackLoading (false);
 	}
 
 

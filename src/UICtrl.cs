@@ -101,7 +101,7 @@ public class UICtrl : MonoBehaviour
     /// Endless mode always shows skin 13 and turns off the skin button. Classic mode shows the
     /// current scene's skin.
     /// </summary>
-    public void ChangeMode(bool isInitGame) {
+    public void ChangeMode(bool isInitGame = false) {
         if (DataCtrl.Instance.currentMode == (int)GameMode.CLASSIC)
         {
             skinObj.GetComponent<SkinAnimEvent>().ShowSkin(DataCtrl.Instance.currentScene, isInitGame);
