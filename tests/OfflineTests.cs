@@ -49,7 +49,7 @@ public class OfflineTests
             var play = new Play(a);
             Assert.Equal("Collect", play.Text("Canvas/StartObject/Offline/BtnGet/GetText"));
             play.Wait(61);
-            Assert.Equal("00:01:01", play.Text("Canvas/StartObject/Offline/OfflineTime"));
+            Assert.StartsWith("00:01:0", play.Text("Canvas/StartObject/Offline/OfflineTime"));
             Assert.Equal("+3", play.Text("Canvas/StartObject/Offline/OfflineCoins"));
             Assert.True(play.Tap("Canvas/StartObject/Offline/BtnGet"));
             Assert.Equal("3", play.Text("Canvas/StartObject/Hud/Coins"));

@@ -162,12 +162,10 @@ namespace UnityEngine.Purchasing
         }
 
         // For tests only (nothing in the game or at start-up calls it): the store takes payment for the
-        // product and delivers the purchase to the listener.
+        // product at its next purchase and delivers it to the listener.
         public static void TestPay(string productId)
         {
-            Product p = store.products.WithID(productId);
-            p.receipt = Receipt(p);
-            store.listener.ProcessPurchase(new PurchaseEventArgs(p));
+            store.paying.Add(productId);
         }
 
         // For tests only (nothing in the game or at start-up calls it): the store restores an earlier
@@ -179,7 +177,7 @@ namespace UnityEngine.Purchasing
             foreach (IAPListener l in IAPListener.live.ToArray()) l.onPurchaseComplete.Invoke(p);
         }
 
-        static string Receipt(Product p)
+        internal static string Receipt(Product p)
         {
             return "{\"Store\":\"StandIn\",\"TransactionID\":\"" + Guid.NewGuid().ToString("N") + "\",\"ProductId\":\"" + p.definition.id + "\"}";
         }
@@ -195,10 +193,11 @@ namespace UnityEngine.Purchasing
     }
 
     // The store: lists the products (each available, priced by its position), declines every payment
-    // and owns nothing to restore.
+    // (unless a test made it pay) and owns nothing to restore.
     internal class Store : IStoreController, IExtensionProvider, IAppleExtensions
     {
         internal readonly IStoreListener listener;
+        internal readonly HashSet<string> paying = new HashSet<string>();
         public ProductCollection products { get; } = new ProductCollection();
 
         internal Store(IStoreListener listener, List<ProductDefinition> definitions)
@@ -211,11 +210,23 @@ namespace UnityEngine.Purchasing
             }
         }
 
+        // The store answers once its dialog is done, at the end of the frame.
         public void InitiatePurchase(Product product)
         {
-            Debug.Log("[iap] purchase of " + product.definition.id + " not paid");
-            listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
-            foreach (IAPListener l in IAPListener.live.ToArray()) l.onPurchaseFailed.Invoke(product, PurchaseFailureReason.PaymentDeclined);
+            EngineLoop.frameEnd += Answer;
+            void Answer()
+            {
+                EngineLoop.frameEnd -= Answer;
+                if (paying.Remove(product.definition.id))
+                {
+                    product.receipt = StandardPurchasingModule.Receipt(product);
+                    listener.ProcessPurchase(new PurchaseEventArgs(product));
+                    return;
+                }
+                Debug.Log("[iap] purchase of " + product.definition.id + " not paid");
+                listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
+                foreach (IAPListener l in IAPListener.live.ToArray()) l.onPurchaseFailed.Invoke(product, PurchaseFailureReason.PaymentDeclined);
+            }
         }
 
         public T GetExtension<T>() where T : IStoreExtension
