@@ -69,13 +69,13 @@ namespace Example
         }
 
         /// <summary>Presses the button at the path, only if it is active and interactable.</summary>
-        public bool Tap(string path)
+        public bool Tap(string path, bool quiet = false)
         {
             var go = Find(path);
             var button = go != null ? go.GetComponent<Button>() : null;
             if (button == null || !go.activeInHierarchy || !button.interactable || !button.enabled)
             {
-                Console.WriteLine("cannot tap " + path + (go == null ? ": no such object" : button == null ? ": no button" : ": not active or not interactable"));
+                if (!quiet) Console.WriteLine("cannot tap " + path + (go == null ? ": no such object" : button == null ? ": no button" : ": not active or not interactable"));
                 return false;
             }
             button.onClick.Invoke();

@@ -44,7 +44,7 @@ public class DataCtrl {
     public bool isGotTime;
     public bool isGotOfflineCoins;
     public bool localAdsVisable = true;
-    public Vector3 baseGravity = new Vector3(0, -2.5f, 0);
+    public Vector3 baseGravity = new Vector3(0, -1.5f, 0);
     public IAPType iapType = IAPType.NONE;
     public int ioMode;                  //1:對戰模式
     public int playerRank;

@@ -9,7 +9,7 @@ public class MyGame : MonoBehaviour
     public GameObject startObj;
     // Balls that open a stage, and the ball diameters of sizes 0 to 2.
     public int openEnemies = 2;
-    public float[] enemySizes = { 0.1f, 0.15f, 0.2f };
+    public float[] enemySizes = { 0.12f, 0.18f, 0.24f };
 
     private GameStatus status = GameStatus.IDEL;
     private BossModeStatue bossMode = BossModeStatue.UNREADY;
@@ -18,6 +18,12 @@ public class MyGame : MonoBehaviour
     private float enemyNumKilled;
     private int enemyKilled;
     private int enemySide = 1;
+
+    void Awake()
+    {
+        // A session starts in normal time, also when the pause menu restarts it.
+        Time.timeScale = 1f;
+    }
 
     public GameStatus GetStatus()
     {

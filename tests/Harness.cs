@@ -101,7 +101,39 @@ public class Play
 
     public static T Get<T>(string path) => Find(path).GetComponent<T>();
 
+    /// <summary>Every active component of the type in the scene.</summary>
+    public static List<T> All<T>()
+    {
+        var found = new List<T>();
+        void Walk(Transform t)
+        {
+            if (!t.gameObject.activeInHierarchy) return;
+            var c = t.GetComponent<T>();
+            if (c != null) found.Add(c);
+            for (int i = 0; i < t.childCount; i++) Walk(t.GetChild(i));
+        }
+        foreach (var root in EngineLoop.Roots) Walk(root);
+        return found;
+    }
+
     public static int Int(string text) => int.Parse(new string(text.Where(char.IsDigit).ToArray()));
+
+    /// <summary>Starts a run with the car standing still in the middle until a ball falls on it.</summary>
+    public void StartAndDie(float limit = 30)
+    {
+        Do("press 540 600");
+        for (float t = 0; t < limit && !Active("Canvas/StartObject/OverPanel") && !Active("Canvas/Chest"); t += 0.25f) Wait(0.25f);
+        Do("release");
+    }
+
+    /// <summary>Plays until the condition holds, or the time is up.</summary>
+    public bool FightUntil(Func<bool> done, float limit)
+    {
+        for (float t = 0; t < limit && !done(); t += 1) this.Fight(1);
+        return done();
+    }
+
+    public static GameStatus Status => GameObject.Find("ScriptsMgr").GetComponent<MyGame>().GetStatus();
 
     public void Quit()
     {
@@ -117,4 +149,48 @@ public sealed class Clock : IDisposable
     public Clock(double shiftDays = 0) { server.Shift = TimeSpan.FromDays(shiftDays); server.Start(); }
     public string Url => server.Url;
     public void Dispose() => server.Stop();
+}
+
+/// <summary>
+/// A player for play tests: keeps a finger on the game area, stands under the highest ball to shoot
+/// it and steps aside from a ball coming down near the car.
+/// </summary>
+public static class Pilot
+{
+    public static float ScreenX(float worldX) => (0.5f - worldX / 1.125f) * 1080;
+
+    public static void Fight(this Play play, float seconds, float step = 0.05f)
+    {
+        var car = GameObject.Find("Character").transform;
+        play.host.Press(ScreenX(car.position.x), 600);
+        for (float t = 0; t < seconds; t += step)
+        {
+            if (play.host.Tap("Canvas/StartObject/OverPanel/Revive/BtnRevive", quiet: true))
+            {
+                play.host.Press(ScreenX(car.position.x), 600);
+            }
+            var enemies = Play.All<Enemy>();
+            var balls = enemies.Select(e => e.transform.position).ToList();
+            float x = car.position.x, target = x;
+            var low = balls.Where(b => b.y < 0.15f).ToList();
+            if (low.Any(b => Math.Abs(b.x - x) < 0.3f))
+            {
+                // Away from the nearest falling ball, without passing under it, to the spot farthest from them.
+                float near = low.OrderBy(b => Math.Abs(b.x - x)).First().x;
+                var spots = Enumerable.Range(-10, 21).Select(i => i * 0.05f).Where(c => (c - near) * (x - near) > 0).ToList();
+                if (spots.Count == 0) spots = Enumerable.Range(-10, 21).Select(i => i * 0.05f).ToList();
+                target = spots.OrderByDescending(c => Math.Round(low.Min(b => Math.Abs(b.x - c)), 1)).ThenBy(c => Math.Abs(c - x)).First();
+            }
+            else if (balls.Count > 0)
+            {
+                // Aim where the highest ball will be when the shots reach it.
+                var aim = enemies.OrderByDescending(e => e.transform.position.y).First();
+                target = aim.transform.position.x + aim.GetComponent<Rigidbody>().velocity.x * (aim.transform.position.y + 0.75f) / 3f;
+                if (low.Any(b => Math.Abs(b.x - target) < 0.2f)) target = x;
+            }
+            play.host.Move(ScreenX(Math.Clamp(target, -0.5f, 0.5f)), 600);
+            play.Wait(step);
+        }
+        play.host.Release();
+    }
 }
