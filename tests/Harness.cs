@@ -163,6 +163,8 @@ public static class Pilot
     {
         var car = GameObject.Find("Character").transform;
         play.host.Press(ScreenX(car.position.x), 600);
+        var boss = Play.Find("BossObject/Boss").transform;
+        float bossX = boss.position.x;
         for (float t = 0; t < seconds; t += step)
         {
             if (play.host.Tap("Canvas/StartObject/OverPanel/Revive/BtnRevive", quiet: true))
@@ -173,6 +175,8 @@ public static class Pilot
             var balls = enemies.Select(e => e.transform.position).ToList();
             float x = car.position.x, target = x;
             var low = balls.Where(b => b.y < 0.15f).ToList();
+            var hazard = GameObject.Find("BossObject").GetComponent<BossCtrl>().bossBullet;
+            if (hazard.activeSelf) low.Add(hazard.transform.position);
             if (low.Any(b => Math.Abs(b.x - x) < 0.3f))
             {
                 // Away from the nearest falling ball, without passing under it, to the spot farthest from them.
@@ -181,6 +185,11 @@ public static class Pilot
                 if (spots.Count == 0) spots = Enumerable.Range(-10, 21).Select(i => i * 0.05f).ToList();
                 target = spots.OrderByDescending(c => Math.Round(low.Min(b => Math.Abs(b.x - c)), 1)).ThenBy(c => Math.Abs(c - x)).First();
             }
+            else if (balls.Count == 0 && Play.Active("BossObject/Boss"))
+            {
+                // Aim where the swaying boss will be when the shots reach it.
+                target = boss.position.x + (boss.position.x - bossX) / step * 0.45f;
+            }
             else if (balls.Count > 0)
             {
                 // Aim where the highest ball will be when the shots reach it.
@@ -188,6 +197,7 @@ public static class Pilot
                 target = aim.transform.position.x + aim.GetComponent<Rigidbody>().velocity.x * (aim.transform.position.y + 0.75f) / 3f;
                 if (low.Any(b => Math.Abs(b.x - target) < 0.2f)) target = x;
             }
+            bossX = boss.position.x;
             play.host.Move(ScreenX(Math.Clamp(target, -0.5f, 0.5f)), 600);
             play.Wait(step);
         }
