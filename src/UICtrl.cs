@@ -163,6 +163,7 @@ public class UICtrl : MonoBehaviour
                 // fills half the bar. Later stages keep the current lives and instead retune enemy
                 // spawn interval and size.
                 endlessLifeBar.fillAmount = endlessLifeAmount*1f/endlessLifeTotal;
+                isFirstGame = false;
             } else {
                 GameObject.Find("ScriptsMgr").GetComponent<MyGame>().SetEnemyInterval();
                 UtilsCtrl.Instance.InitEnemySize();
