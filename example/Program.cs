@@ -26,7 +26,14 @@ namespace Example
             string line;
             while ((line = Console.ReadLine()) != null)
             {
-                if (!host.Run(line)) break;
+                try
+                {
+                    if (!host.Run(line)) break;
+                }
+                catch (Exception e) when (e is FormatException || e is ArgumentNullException)
+                {
+                    Console.WriteLine("bad command: " + line);
+                }
             }
             host.Quit();
             return 0;

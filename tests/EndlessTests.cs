@@ -140,8 +140,8 @@ public class EndlessTests
         }, clock.Url, Launch.Prefs("CURRENTMODE=1"));
     }
 
-    // Endless stages advance as their balls come; the stage before the special level opens a window
-    // in which prop balls come three times as often and the special prop rates apply.
+    // Endless stages advance as their balls come, each with its own ball sizes; the stage before the
+    // special level opens a window in which prop balls come three times as often.
     [Fact]
     public void SpecialLevelWindowTriplesProps()
     {
@@ -158,7 +158,10 @@ public class EndlessTests
                 game.createEnemy(0, Vector3.zero);
                 EnemysPool.Instance.clear();
             }
-            float rate = DataCtrl.Instance.endlessStages[DataCtrl.Instance.currentEndlessStage].propRate;
+            var stage = DataCtrl.Instance.endlessStages[DataCtrl.Instance.currentEndlessStage];
+            // Each later stage retunes the size mix of its balls.
+            Assert.Equal(new[] { stage.smallRate, stage.middleRate, stage.largeRate }, UtilsCtrl.Instance.enemySizeRates);
+            float rate = stage.propRate;
             Assert.Equal(rate * 3, DynamicCtrl.Instance.GetEndlessPropRate(), 4);
             Assert.True(rate > plain);
             play.Wait(15.1f);
