@@ -10,7 +10,6 @@ public class BossCtrl : MonoBehaviour
     public GameObject boss;
     public GameObject[] satellites;
     public GameObject bossBullet;
-    public float bossBulletSpeed = 1.5f;
 
     private int bossId;
     private BossConfig config;
@@ -94,7 +93,8 @@ public class BossCtrl : MonoBehaviour
 
         if (bossBullet.activeSelf)
         {
-            bossBullet.transform.position -= new Vector3(0, bossBulletSpeed * Time.deltaTime, 0);
+            // The area skill's row gives the hazard's falling speed.
+            bossBullet.transform.position -= new Vector3(0, DataCtrl.Instance.bossSkills[1].param1 * Time.deltaTime, 0);
             if (bossBullet.transform.position.y < UtilsCtrl.Instance.screenEdge.downBorder)
             {
                 bossBullet.SetActive(false);

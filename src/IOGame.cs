@@ -3,8 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// The match panel: starts an endless run against robots (ioMode 1) and shows the live ranking of the
-/// car among them, keeping the player's rank for the end of the run.
+/// The match panel: starts an endless run against robots (ioMode 1) and shows the live ranking by
+/// damage dealt of the car among them, keeping the player's rank for the end of the run.
 /// </summary>
 public class IOGame : MonoBehaviour
 {
@@ -79,12 +79,20 @@ public class IOGame : MonoBehaviour
         {
             return;
         }
-        int lifeTime = Mathf.FloorToInt(Time.time - matchStartTime);
+        float time = Time.time - matchStartTime;
         for (int i = 0; i < players.Count; i++)
         {
             PlayerData data = players[i];
-            data.lifeTime = lifeTime;
-            data.score = data.isMe ? GameObject.Find("Canvas").GetComponent<UICtrl>().GetScoreCount() : Mathf.FloorToInt(data.dps * (Time.time - matchStartTime));
+            data.lifeTime = Mathf.FloorToInt(time);
+            if (data.isMe)
+            {
+                data.dps = game.GetEnemyNumKilled() / Mathf.Max(time, 1);
+                data.score = Mathf.FloorToInt(game.GetEnemyNumKilled());
+            }
+            else
+            {
+                data.score = Mathf.FloorToInt(data.dps * time);
+            }
             players[i] = data;
         }
         // Highest score first; the player keeps the better place on a tie.
@@ -97,7 +105,8 @@ public class IOGame : MonoBehaviour
             }
             if (i < rankRows.Length)
             {
-                rankRows[i].text = (i + 1) + ". " + players[i].playerName + " " + players[i].score;
+                rankRows[i].text = (i + 1) + ". " + players[i].playerName + " " + players[i].score
+                    + (players[i].isMe ? " (" + game.GetEnemyKilled() + ")" : string.Empty);
             }
         }
     }

@@ -251,4 +251,9 @@ public class MyGame : MonoBehaviour
     {
         return enemyNumKilled;
     }
+
+    public int GetEnemyKilled()
+    {
+        return enemyKilled;
+    }
 }

@@ -187,10 +187,11 @@ public class MatchTests
             Assert.True(play.Tap("Canvas/IOGame/StartPanel/BtnStart"));
             play.Fight(6);
             var rows = Enumerable.Range(0, 5).Select(i => play.Text("Canvas/IOGame/Ranking/Row" + i)).ToList();
-            Assert.All(rows, r => Assert.Matches(@"^\d\. .+ \d+$", r));
-            Assert.Contains(rows, r => r.Contains("Your rank"));
+            // Rows rank by damage dealt; the player's row also counts the balls broken.
+            Assert.All(rows, r => Assert.Matches(@"^\d\. .+ \d+( \(\d+\))?$", r));
             int rank = DataCtrl.Instance.playerRank;
-            Assert.Contains(rank + ". Your rank", rows[rank - 1]);
+            int damage = (int)Play.Get<MyGame>("ScriptsMgr").GetEnemyNumKilled();
+            Assert.StartsWith(rank + ". Your rank " + damage + " (", rows[rank - 1]);
             play.StartAndDie(60);
             play.Tap("Canvas/StartObject/OverPanel/Revive/BtnNoThanks");
             play.Tap("Canvas/Chest/BtnSkip");

@@ -1,6 +1,8 @@
 // Stand-in for Unity's player loop and scene loading: one call of Frame runs a frame in game time
 // (fixed physics steps, Start and Update, coroutines, animator clip events, tweens), as the engine
-// would. The start (example/) builds the scenes and calls Frame; nothing here knows the game.
+// would. The start (example/) builds the scenes and calls Frame; nothing here knows the game. Also
+// the engine's static services: Time, Input (fed by the start), Screen, Application, Debug,
+// Handheld, Resources (text assets beside the build) and PlayerPrefs (kept in a file).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -196,21 +198,16 @@ namespace UnityEngine
     public partial class Coroutine
     {
         internal int frame;
-        float resumeAt;
 
-        internal void Wait(object current)
-        {
-            waitFor = current;
-            if (current is WaitForSeconds w) resumeAt = Time.time + w.seconds;
-        }
+        internal void Wait(object current) => waitFor = current;
 
-        internal bool Ready() => waitFor is WWW www ? www.isDone : !(waitFor is WaitForSeconds) || Time.time >= resumeAt;
+        // A coroutine waits a frame (yield return null) or for a WWW to finish.
+        internal bool Ready() => !(waitFor is WWW www) || www.isDone;
     }
 
     public static class Time
     {
         public static float time { get; private set; }
-        public static float unscaledTime { get; private set; }
         public static float unscaledDeltaTime { get; private set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
@@ -223,7 +220,6 @@ namespace UnityEngine
         {
             frameCount++;
             unscaledDeltaTime = dt;
-            unscaledTime += dt;
             frameDelta = dt * timeScale;
             time += frameDelta;
         }
@@ -233,24 +229,23 @@ namespace UnityEngine
     public static class Input
     {
         public static Vector3 mousePosition { get; private set; }
-        static bool held, down, up, pendingDown, pendingUp;
+        static bool held, up, pendingUp;
         static float deltaX, pendingDeltaX;
 
-        public static void Press(Vector3 position) { mousePosition = position; held = true; pendingDown = true; }
+        public static void Press(Vector3 position) { mousePosition = position; held = true; }
         public static void Move(Vector3 position) { pendingDeltaX += position.x - mousePosition.x; mousePosition = position; }
         public static void Release() { held = false; pendingUp = true; }
 
         internal static void BeginFrame()
         {
-            down = pendingDown; up = pendingUp; deltaX = pendingDeltaX;
-            pendingDown = pendingUp = false;
+            up = pendingUp; deltaX = pendingDeltaX;
+            pendingUp = false;
             pendingDeltaX = 0;
         }
 
-        internal static void EndFrame() { down = up = false; deltaX = 0; }
+        internal static void EndFrame() { up = false; deltaX = 0; }
 
         public static bool GetMouseButton(int button) => button == 0 && held;
-        public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
 
         /// <summary>"Mouse X" is the pointer's move this frame, a tenth of a unit per pixel as in Unity.</summary>
@@ -276,7 +271,6 @@ namespace UnityEngine
     {
         public static void Log(object message) => Console.WriteLine(message);
         public static void LogWarning(object message) => Console.WriteLine("[warning] " + message);
-        public static void LogError(object message) => Console.WriteLine("[error] " + message);
     }
 
     public static class Handheld
@@ -327,13 +321,9 @@ namespace UnityEngine
             }
         }
 
-        public static bool HasKey(string key) => Values.ContainsKey(key);
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && int.TryParse(v, out var i) ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) =>
-            Values.TryGetValue(key, out var v) && float.TryParse(v, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out var f) ? f : defaultValue;
         public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) ? v : defaultValue;
         public static void SetInt(string key, int value) => Values[key] = value.ToString();
-        public static void SetFloat(string key, float value) => Values[key] = value.ToString(System.Globalization.CultureInfo.InvariantCulture);
         public static void SetString(string key, string value) => Values[key] = value;
 
         public static void Save()

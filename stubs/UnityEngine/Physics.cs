@@ -23,7 +23,6 @@ namespace UnityEngine
 
         public void Sleep() { sleeping = true; }
         public void WakeUp() { sleeping = false; }
-        public bool IsSleeping() => sleeping;
 
         internal void Integrate(float dt)
         {
@@ -81,8 +80,6 @@ namespace UnityEngine
     public class Collision
     {
         public GameObject gameObject { get; internal set; }
-        public Collider collider { get; internal set; }
-        public Transform transform => gameObject.transform;
     }
 
     public static class Physics
@@ -133,8 +130,8 @@ namespace UnityEngine
                         }
                         if (!contactPairs.Contains((a, b)))
                         {
-                            a.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = b.gameObject, collider = b });
-                            b.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = a.gameObject, collider = a });
+                            a.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = b.gameObject });
+                            b.gameObject.SendMessage("OnCollisionEnter", new Collision { gameObject = a.gameObject });
                         }
                     }
                 }

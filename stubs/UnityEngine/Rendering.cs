@@ -10,7 +10,6 @@ namespace UnityEngine
 {
     public class Camera : Behaviour
     {
-        public bool orthographic = true;
         public float orthographicSize = 1f;
         public float aspect => (float)Screen.width / Screen.height;
 
@@ -59,7 +58,6 @@ namespace UnityEngine
     public class SpriteRenderer : Renderer
     {
         public Sprite sprite;
-        public Color color = Color.white;
     }
 
     public class Sprite : Object { }
@@ -67,7 +65,6 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text = "";
-        public Color color = Color.white;
     }
 
     public class AudioClip : Object { }
@@ -76,7 +73,6 @@ namespace UnityEngine
     {
         public AudioClip clip;
         public bool loop;
-        public float volume = 1f;
         public bool isPlaying { get; private set; }
 
         public void Play() { isPlaying = true; Say("plays"); }
@@ -106,7 +102,6 @@ namespace UnityEngine
         }
 
         List<ClipEvent> clipEvents = new List<ClipEvent>();
-        [NonSerialized] readonly Dictionary<string, int> integers = new Dictionary<string, int>();
         [NonSerialized] readonly List<(float at, ClipEvent e)> pending = new List<(float, ClipEvent)>();
 
         /// <summary>Set up by the start as a clip would be: when the parameter is set to the value,
@@ -119,11 +114,9 @@ namespace UnityEngine
 
         public void SetInteger(string name, int value)
         {
-            integers[name] = value;
             Schedule(e => e.parameter == name && e.value == value);
         }
 
-        public int GetInteger(string name) => integers.TryGetValue(name, out var v) ? v : 0;
         public void SetTrigger(string name) { }
 
         void Schedule(Func<ClipEvent, bool> which)

@@ -15,7 +15,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> calls = new List<UnityAction>();
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveAllListeners() => calls.Clear();
         public void Invoke() { foreach (var c in calls.ToArray()) c(); }
     }
 
@@ -36,17 +35,12 @@ namespace UnityEngine.Events
 
 namespace UnityEngine.UI
 {
-    public class Graphic : Behaviour
-    {
-        public Color color = Color.white;
-    }
-
-    public class Text : Graphic
+    public class Text : Behaviour
     {
         public string text = "";
     }
 
-    public class Image : Graphic
+    public class Image : Behaviour
     {
         public Sprite sprite;
         public Sprite overrideSprite;
@@ -77,8 +71,6 @@ namespace UnityEngine.EventSystems
         {
             if (pointed && pointed.activeInHierarchy) raycastResults.Add(new RaycastResult { gameObject = pointed });
         }
-
-        public bool IsPointerOverGameObject() => pointed && pointed.activeInHierarchy;
     }
 
     public class PointerEventData
