@@ -222,43 +222,26 @@ namespace DG.Tweening
 
         public static Tweener DOLocalMoveY(this Transform t, float endValue, float duration, bool snapping = false)
         {
-            return new Tweener(t, duration, () =>
-            {
-                float from = t.localPosition.y;
-                return p =>
-                {
-                    Vector3 v = t.localPosition;
-                    v.y = Snap(from + (endValue - from) * p, snapping);
-                    t.localPosition = v;
-                };
-            });
+            return Move(t, endValue, duration, snapping, () => t.localPosition.y, y => t.localPosition = new Vector3(t.localPosition.x, y, t.localPosition.z));
         }
 
         public static Tweener DOMoveX(this Transform t, float endValue, float duration, bool snapping = false)
         {
-            return new Tweener(t, duration, () =>
-            {
-                float from = t.position.x;
-                return p =>
-                {
-                    Vector3 v = t.position;
-                    v.x = Snap(from + (endValue - from) * p, snapping);
-                    t.position = v;
-                };
-            });
+            return Move(t, endValue, duration, snapping, () => t.position.x, x => t.position = new Vector3(x, t.position.y, t.position.z));
         }
 
         public static Tweener DOMoveY(this Transform t, float endValue, float duration, bool snapping = false)
         {
+            return Move(t, endValue, duration, snapping, () => t.position.y, y => t.position = new Vector3(t.position.x, y, t.position.z));
+        }
+
+        // Moves one coordinate from where it is when the tween starts to endValue.
+        static Tweener Move(Transform t, float endValue, float duration, bool snapping, Func<float> get, Action<float> set)
+        {
             return new Tweener(t, duration, () =>
             {
-                float from = t.position.y;
-                return p =>
-                {
-                    Vector3 v = t.position;
-                    v.y = Snap(from + (endValue - from) * p, snapping);
-                    t.position = v;
-                };
+                float from = get();
+                return p => set(Snap(from + (endValue - from) * p, snapping));
             });
         }
 
