@@ -302,7 +302,8 @@ public class Emitter : MonoBehaviour
 			}
 			if (Time.time > nextEmit)
 			{
-				nextEmit = Time.time + fsTime;
+				// The double prop halves the time between volleys while it lasts.
+				nextEmit = Time.time + (GameObject.Find("PropPool").GetComponent<PropObject>().IsDouble() ? fsTime / 2 : fsTime);
 
 				// Each volley fires the next slot in turn, so over fsMax volleys every bullet
 				// counted in SetBullets is fired once.

@@ -15,6 +15,8 @@ public class IOGame : MonoBehaviour
     public int robots = 4;
 
     private List<PlayerData> players = new List<PlayerData>();
+    // Each robot's share of what the player really deals, by robot id.
+    private Dictionary<int, float> paces = new Dictionary<int, float>();
     private float matchStartTime;
 
     void Start()
@@ -39,7 +41,7 @@ public class IOGame : MonoBehaviour
     }
 
     /// <summary>
-    /// The robots' damage rates lie around the player's Dps, so any of them may lead.
+    /// The robots' damage rates lie around what the player really deals, so any of them may lead.
     /// </summary>
     public void ShowMatchUI()
     {
@@ -63,7 +65,7 @@ public class IOGame : MonoBehaviour
             PlayerData data = new PlayerData();
             data.playerId = robot.id;
             data.playerName = robot.name;
-            data.dps = DataCtrl.Instance.GetDps() * Random.Range(0.5f, 1.5f);
+            paces[robot.id] = Random.Range(0.5f, 1.5f);
             players.Add(data);
         }
     }
@@ -80,17 +82,19 @@ public class IOGame : MonoBehaviour
             return;
         }
         float time = Time.time - matchStartTime;
+        float myDps = game.GetEnemyNumKilled() / Mathf.Max(time, 1);
         for (int i = 0; i < players.Count; i++)
         {
             PlayerData data = players[i];
             data.lifeTime = Mathf.FloorToInt(time);
             if (data.isMe)
             {
-                data.dps = game.GetEnemyNumKilled() / Mathf.Max(time, 1);
+                data.dps = myDps;
                 data.score = Mathf.FloorToInt(game.GetEnemyNumKilled());
             }
             else
             {
+                data.dps = myDps * paces[data.playerId];
                 data.score = Mathf.FloorToInt(data.dps * time);
             }
             players[i] = data;

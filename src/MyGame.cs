@@ -38,6 +38,8 @@ public class MyGame : MonoBehaviour
             GameObject.Find("Character").GetComponent<Emitter>().SetBullets();
             if (DataCtrl.Instance.currentMode == (int)GameMode.ENDLESS)
             {
+                // Each endless run begins at the first endless stage.
+                DataCtrl.Instance.currentEndlessStage = 0;
                 SetEnemyInterval();
                 UtilsCtrl.Instance.InitEnemySize();
                 nextEnemyTime = Time.time;

@@ -77,6 +77,11 @@ public class PropObject : MonoBehaviour
         return Time.time < madEnd;
     }
 
+    public bool IsDouble()
+    {
+        return Time.time < doubleEnd;
+    }
+
     BuffObject BuffObj()
     {
         return GameObject.Find("Canvas/StartObject/BuffObject").GetComponent<BuffObject>();

@@ -180,6 +180,8 @@ public class UtilsCtrl : MonoBehaviour
 
     public void Restart()
     {
+        // A match plays in endless mode; the player's saved mode comes back with the new scene.
+        DataCtrl.Instance.currentMode = PlayerPrefs.GetInt(DataObject.CURRENTMODE.ToString(), 0);
         UnityEngine.SceneManagement.SceneManager.LoadScene(1);
     }
 

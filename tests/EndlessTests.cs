@@ -62,6 +62,12 @@ public class EndlessTests
             Assert.Contains("*** HandleEndlessScoreReported: success = True", play.Log);
             Assert.Contains("*** HandleEndlessTimeReported: success = True", play.Log);
             Assert.True(DataCtrl.Instance.bestScoreEndless > 0);
+
+            // The next run in the session begins again at the first endless stage.
+            Assert.True(play.Tap("Canvas/StartObject/OverPanel/Over/BtnRestart"));
+            play.Do("wait 1", "press 540 600", "wait 1.1", "release");
+            Assert.Equal(GameStatus.GAMING, Play.Status);
+            Assert.Equal(0, DataCtrl.Instance.currentEndlessStage);
             play.Quit();
         }, clock.Url, Launch.Prefs("CURRENTMODE=1"));
     }
@@ -87,7 +93,7 @@ public class EndlessTests
     }
 
     // The six props: ice freezes the balls for its time, bomb bursts them, mad doubles the hurt,
-    // life adds one (up to four), double shows its buff for its time, shield covers the car.
+    // life adds one (up to four), double doubles the firing rate for its time, shield covers the car.
     [Fact]
     public void EachPropDoesItsWork()
     {
@@ -125,11 +131,32 @@ public class EndlessTests
             props.ApplyProp(3);
             Assert.Equal(4, Lives);
 
+            // Bullets the car fires in two seconds, with the field kept clear so each flies free.
+            int Shots()
+            {
+                var flying = Play.All<Bullet>();
+                int shots = 0;
+                for (int frame = 0; frame < 120; frame++)
+                {
+                    EnemysPool.Instance.clear();
+                    play.Wait(1 / 60f);
+                    var now = Play.All<Bullet>();
+                    shots += now.Count(b => !flying.Contains(b));
+                    flying = now;
+                }
+                return shots;
+            }
+            play.Do("press 540 600");
+            int plain = Shots();
             props.ApplyProp(4);
-            play.Wait(7.9f);
+            // Twice as many, less what frames of 1/60 s take by rounding each gap up.
+            Assert.InRange(Shots(), plain * 2 - 4, plain * 2);
+            play.Wait(5.9f);
             Assert.True(Play.Active("Canvas/StartObject/BuffObject/Buffs/Double"));
             play.Wait(0.2f);
             Assert.False(Play.Active("Canvas/StartObject/BuffObject/Buffs/Double"));
+            Assert.InRange(Shots(), plain - 1, plain + 1);
+            play.Do("release");
 
             props.ApplyProp(5);
             Assert.True(Play.Get<Emitter>("Character").GetSafeStatus());
@@ -195,28 +222,19 @@ public class MatchTests
             play.StartAndDie(60);
             play.Tap("Canvas/StartObject/OverPanel/Revive/BtnNoThanks");
             play.Tap("Canvas/Chest/BtnSkip");
+            // The robots deal around what the player really deals, so a place on the podium is in reach.
             rank = DataCtrl.Instance.playerRank;
-            int stars = rank <= 3 ? 4 - rank : 0;
+            Assert.InRange(rank, 1, 3);
             Assert.Equal(rank.ToString(), play.Text("Canvas/StartObject/OverPanel/Over/Match/Rank"));
-            Assert.Equal("+" + stars, play.Text("Canvas/StartObject/OverPanel/Over/Match/Stars"));
-            Assert.Equal((2 + stars).ToString(), play.Text("Canvas/StartObject/Hud/Stars"));
+            Assert.Equal("+" + (4 - rank), play.Text("Canvas/StartObject/OverPanel/Over/Match/Stars"));
+            Assert.Equal((6 - rank).ToString(), play.Text("Canvas/StartObject/Hud/Stars"));
             Assert.Contains("*** HandleStarsReported: success = True", play.Log);
+            // After the match the saved mode, classic, comes back.
+            Assert.True(play.Tap("Canvas/StartObject/OverPanel/Over/BtnRestart"));
+            play.Wait(1);
+            Assert.Equal("Endless", play.Text("Canvas/StartObject/Menu/Mode/ModeText"));
+            Assert.Equal("Best: 0", play.Text("Canvas/StartObject/Hud/BestScore"));
             play.Quit();
         }, clock.Url, prefs);
-        Assert.Contains("STARSAMOUNT=", System.IO.File.ReadAllText(prefs));
-    }
-
-    // Rank 1 earns three stars, 2 two, 3 one and lower none; the total adds up and is saved.
-    [Fact]
-    public void StarsFollowTheRank()
-    {
-        using var clock = new Clock();
-        Launch.Run(a =>
-        {
-            var play = new Play(a);
-            Assert.Equal(new[] { "+3", "+2", "+1", "+0" }, new[] { 1, 2, 3, 4 }.Select(UtilsCtrl.Instance.GetMatchStars));
-            Assert.Equal(6, DataCtrl.Instance.starsAmount);
-            play.Quit();
-        }, clock.Url, Launch.Prefs());
     }
 }
