@@ -15,8 +15,7 @@ public class BossCtrl : MonoBehaviour
     private BossConfig config;
     private float nextAttack;
     private int attacks;
-    // End times of the ice, mad and double states; a state is on while its end is ahead.
-    private float iceEnd = -1, madEnd = -1, doubleEnd = -1;
+    private TimedState ice = new TimedState(BuffType.ICE), mad = new TimedState(BuffType.MAD), doubled = new TimedState(BuffType.DOUBLE);
 
     public void Init()
     {
@@ -49,47 +48,39 @@ public class BossCtrl : MonoBehaviour
 
     public bool IsIce()
     {
-        return Time.time < iceEnd;
+        return ice.IsOn();
     }
 
     public bool IsMad()
     {
-        return Time.time < madEnd;
+        return mad.IsOn();
     }
 
     public bool IsDouble()
     {
-        return Time.time < doubleEnd;
+        return doubled.IsOn();
     }
 
     public void Ice()
     {
-        iceEnd = Time.time + DataCtrl.Instance.bonusBalls[1].time;
-        BuffObj().CreateBuff(BuffType.ICE);
+        ice.Begin(DataCtrl.Instance.bonusBalls[1].time);
     }
 
     public void Mad()
     {
-        madEnd = Time.time + DataCtrl.Instance.bonusBalls[2].time;
-        BuffObj().CreateBuff(BuffType.MAD);
+        mad.Begin(DataCtrl.Instance.bonusBalls[2].time);
     }
 
     public void Double()
     {
-        doubleEnd = Time.time + DataCtrl.Instance.bonusBalls[3].time;
-        BuffObj().CreateBuff(BuffType.DOUBLE);
-    }
-
-    BuffObject BuffObj()
-    {
-        return GameObject.Find("Canvas/StartObject/BuffObject").GetComponent<BuffObject>();
+        doubled.Begin(DataCtrl.Instance.bonusBalls[3].time);
     }
 
     void Update()
     {
-        UpdateState(BuffType.ICE, ref iceEnd, DataCtrl.Instance.bonusBalls[1].time);
-        UpdateState(BuffType.MAD, ref madEnd, DataCtrl.Instance.bonusBalls[2].time);
-        UpdateState(BuffType.DOUBLE, ref doubleEnd, DataCtrl.Instance.bonusBalls[3].time);
+        ice.Update();
+        mad.Update();
+        doubled.Update();
 
         if (bossBullet.activeSelf)
         {
@@ -124,36 +115,6 @@ public class BossCtrl : MonoBehaviour
     }
 
     /// <summary>
-    /// Counts a state down on its buff icon and ends it once its time is up.
-    /// </summary>
-    void UpdateState(BuffType type, ref float end, float duration)
-    {
-        if (end < 0)
-        {
-            return;
-        }
-        BuffObj().UpdateBuff(type, 1 - (end - Time.time) / duration);
-        if (Time.time >= end)
-        {
-            EndState(type, ref end);
-        }
-    }
-
-    void EndState(BuffType type, ref float end)
-    {
-        end = -1;
-        BuffObj().UpdateBuff(type, 1);
-        if (type == BuffType.ICE)
-        {
-            EnemysPool.Instance.releaseIce();
-        }
-        else if (type == BuffType.MAD && !GameObject.Find("Character").GetComponent<Emitter>().IsMadStatus())
-        {
-            ParticlePool.Instance.ReleaseMad();
-        }
-    }
-
-    /// <summary>
     /// A small boss ball: its kind (0 boom, 1 ice, 2 mad, 3 double) picked at random, its number from the
     /// kind's range times Dps.
     /// </summary>
@@ -176,9 +137,9 @@ public class BossCtrl : MonoBehaviour
     public void ReleaseAllSkills()
     {
         bossBullet.SetActive(false);
-        if (iceEnd >= 0) EndState(BuffType.ICE, ref iceEnd);
-        if (madEnd >= 0) EndState(BuffType.MAD, ref madEnd);
-        if (doubleEnd >= 0) EndState(BuffType.DOUBLE, ref doubleEnd);
+        ice.End();
+        mad.End();
+        doubled.End();
     }
 
     public void OnBossBroken()

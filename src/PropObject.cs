@@ -7,8 +7,7 @@ using UnityEngine;
 /// </summary>
 public class PropObject : MonoBehaviour
 {
-    // End times of the ice, mad and double props; a prop is on while its end is ahead.
-    private float iceEnd = -1, madEnd = -1, doubleEnd = -1;
+    private TimedState ice = new TimedState(BuffType.ICE), mad = new TimedState(BuffType.MAD), doubled = new TimedState(BuffType.DOUBLE);
 
     /// <summary>
     /// Picks a prop by the endless prop rates (the special rates inside the special-level window).
@@ -44,27 +43,24 @@ public class PropObject : MonoBehaviour
         switch (propId)
         {
             case 0:
-                iceEnd = Time.time + prop.parm1;
                 EnemysPool.Instance.ice();
                 ParticlePool.Instance.Ice();
-                BuffObj().CreateBuff(BuffType.ICE);
+                ice.Begin(prop.parm1);
                 break;
             case 1:
                 ParticlePool.Instance.Boom();
                 EnemysPool.Instance.boomClear();
                 break;
             case 2:
-                madEnd = Time.time + prop.parm1;
                 ParticlePool.Instance.Mad();
-                BuffObj().CreateBuff(BuffType.MAD);
+                mad.Begin(prop.parm1);
                 break;
             case 3:
                 GameObject.Find("Canvas").GetComponent<UICtrl>().RefreshEndlessLife((int)prop.parm1);
                 break;
             case 4:
-                doubleEnd = Time.time + prop.parm1;
                 ParticlePool.Instance.Double();
-                BuffObj().CreateBuff(BuffType.DOUBLE);
+                doubled.Begin(prop.parm1);
                 break;
             case 5:
                 GameObject.Find("Character").GetComponent<Emitter>().SetSafeStatus(true, true);
@@ -74,45 +70,18 @@ public class PropObject : MonoBehaviour
 
     public bool IsMad()
     {
-        return Time.time < madEnd;
+        return mad.IsOn();
     }
 
     public bool IsDouble()
     {
-        return Time.time < doubleEnd;
-    }
-
-    BuffObject BuffObj()
-    {
-        return GameObject.Find("Canvas/StartObject/BuffObject").GetComponent<BuffObject>();
+        return doubled.IsOn();
     }
 
     void Update()
     {
-        UpdateProp(BuffType.ICE, ref iceEnd, DataCtrl.Instance.endlessProps[0].parm1);
-        UpdateProp(BuffType.MAD, ref madEnd, DataCtrl.Instance.endlessProps[2].parm1);
-        UpdateProp(BuffType.DOUBLE, ref doubleEnd, DataCtrl.Instance.endlessProps[4].parm1);
-    }
-
-    void UpdateProp(BuffType type, ref float end, float duration)
-    {
-        if (end < 0)
-        {
-            return;
-        }
-        BuffObj().UpdateBuff(type, 1 - (end - Time.time) / duration);
-        if (Time.time < end)
-        {
-            return;
-        }
-        end = -1;
-        if (type == BuffType.ICE)
-        {
-            EnemysPool.Instance.releaseIce();
-        }
-        else if (type == BuffType.MAD && !GameObject.Find("Character").GetComponent<Emitter>().IsMadStatus())
-        {
-            ParticlePool.Instance.ReleaseMad();
-        }
+        ice.Update();
+        mad.Update();
+        doubled.Update();
     }
 }

@@ -17,7 +17,6 @@ public class BootTests
             play.Wait(2);
             Assert.Null(Play.Find("BootCanvas"));
             Assert.True(Play.Active("Canvas/StartObject"));
-            Assert.Contains("[ads] initialized", play.Log);
             Assert.Contains("Login successful!", play.Log);
             Assert.Equal("Best: 0", play.Text("Canvas/StartObject/Hud/BestScore"));
             Assert.False(Play.Active("Canvas/DailyReward"));

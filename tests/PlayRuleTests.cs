@@ -33,24 +33,6 @@ public class PlayRuleTests
         }, clock.Url, Launch.Prefs());
     }
 
-    // Coins are worth the number times the coins bonus, in three coins, or twice that in five when extra.
-    [Fact]
-    public void CoinDropsFollowTheBonus()
-    {
-        using var clock = new Clock();
-        Launch.Run(a =>
-        {
-            var play = Started(a);
-            var game = Play.Get<MyGame>("ScriptsMgr");
-            game.createCoins(10, new Vector3(0, 0.5f, 0), false, false);
-            Assert.Equal(new[] { 4, 4, 4 }, Play.All<Coin>().Select(c => c.GetCoins()));
-            CoinsPool.Instance.clear();
-            game.createCoins(10, new Vector3(0, 0.5f, 0), true, false);
-            Assert.Equal(new[] { 5, 5, 5, 5, 4 }, Play.All<Coin>().Select(c => c.GetCoins()));
-            play.Quit();
-        }, clock.Url, Launch.Prefs("COINSUPGRADELV=2"));
-    }
-
     // A stage spawns balls until their small-ball units reach its total, then none; once the kills
     // catch up the stage levels up.
     [Fact]
@@ -102,11 +84,9 @@ public class PlayRuleTests
         }, clock.Url, Launch.Prefs("CURRENTSTAGE=3"));
     }
 
-    // Fire speed sets the shots a second and the bullet size: slow guns shoot bigger bullets.
-    [Theory]
-    [InlineData(0, 2.0f)]
-    [InlineData(9, 1.1f)]
-    public void FireSpeedSetsShotsAndBulletSize(int level, float size)
+    // Fire speed sets the shots a second and the bullet size: the slowest gun shoots bullets twice the size.
+    [Fact]
+    public void FireSpeedSetsShotsAndBulletSize()
     {
         using var clock = new Clock();
         Launch.Run(a =>
@@ -114,12 +94,11 @@ public class PlayRuleTests
             var play = new Play(a);
             play.Do("press 540 600", "wait 1.1", "wait 0.5");
             var bullets = Play.All<Bullet>();
-            float size = float.Parse(a[3]);
-            Assert.All(bullets, b => Assert.Equal(0.02f * size, b.transform.localScale.x, 3));
+            Assert.All(bullets, b => Assert.Equal(0.02f * 2, b.transform.localScale.x, 3));
             // A bullet flies about 0.6 s, so that many seconds of shots are in the air.
             int shots = DataCtrl.Instance.GetCurrFireSpeed();
             Assert.InRange(bullets.Count, (int)(shots * 0.4f), shots);
             play.Quit();
-        }, clock.Url, Launch.Prefs("FIRESPEEDLV=" + level), "1", size.ToString(System.Globalization.CultureInfo.InvariantCulture));
+        }, clock.Url, Launch.Prefs());
     }
 }

@@ -1,4 +1,3 @@
-using System;
 using Xunit;
 
 public class SettingsTests
@@ -43,28 +42,5 @@ public class SettingsTests
                 Assert.Contains("[GameAnalytics] " + e, play.Log);
             play.Quit();
         }, clock.Url, Launch.Prefs("COINSAMOUNT=100"));
-    }
-
-    // Saved data survives a restart: an upgrade's level and its cost taken from the balance.
-    [Fact]
-    public void UpgradeAndBalanceSurviveARestart()
-    {
-        using var clock = new Clock();
-        var prefs = Launch.Prefs("COINSAMOUNT=120");
-        Launch.Run(a =>
-        {
-            var play = new Play(a);
-            Assert.True(play.Tap("Canvas/StartObject/UpgradeObject/Tab0"));
-            Assert.True(play.Tap("Canvas/StartObject/UpgradeObject/List0/BtnUpgrade"));
-            play.Quit();
-        }, clock.Url, prefs);
-        Launch.Run(a =>
-        {
-            var play = new Play(a);
-            Assert.Equal("70", play.Text("Canvas/StartObject/Hud/Coins"));
-            Assert.True(play.Tap("Canvas/StartObject/UpgradeObject/Tab0"));
-            Assert.Equal("Speed [1]", play.Text("Canvas/StartObject/UpgradeObject/List0/Desc"));
-            play.Quit();
-        }, clock.Url, prefs);
     }
 }

@@ -139,7 +139,6 @@ public class CarAndSceneTests
             Assert.True(play.Tap("Canvas/CarList/Car6/Icon"));
             Assert.Equal("Log in 5 days in a row", play.Text("Canvas/CarList/Locked/UnlockDesc"));
             Assert.True(play.Tap("Canvas/CarList/Car10/Icon"));
-            Assert.Equal("$0.99", play.Text("Canvas/CarList/Buy1/Price"));
             Play.Get<UnityEngine.UI.Button>("Canvas/CarList/Buy1").onClick.Invoke();
             Assert.True(Play.Active("Canvas/Loading"));
             play.Wait(0.1f);

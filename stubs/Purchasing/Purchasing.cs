@@ -265,10 +265,5 @@ namespace UnityEngine.Purchasing
         {
             live.Remove(this);
         }
-
-        void OnDestroy()
-        {
-            live.Remove(this);
-        }
     }
 }

@@ -64,11 +64,11 @@ public class TimeServer
 
 static class Program
 {
-    // Usage: TimeServer [--port N] [--shift-days D]; TIME_SHIFT_DAYS may also give the shift.
+    // Usage: TimeServer [--port N] [--shift-days D]
     static void Main(string[] args)
     {
         int port = 8080;
-        string shift = Environment.GetEnvironmentVariable("TIME_SHIFT_DAYS");
+        string shift = null;
         for (int i = 0; i + 1 < args.Length; i++)
         {
             if (args[i] == "--port") port = int.Parse(args[++i]);

@@ -19,21 +19,7 @@ namespace UnityEngine
 
         public static implicit operator bool(Object o) => !ReferenceEquals(o, null) && !o.destroyed;
 
-        public static Object Instantiate(Object original)
-        {
-            if (original is GameObject go) return Cloner.Clone(go);
-            if (original is Component c) return Cloner.Clone(c.gameObject).GetComponent(c.GetType());
-            if (original is Material m) return new Material(m);
-            return original;
-        }
-
-        public static T Instantiate<T>(T original) where T : Object => (T)Instantiate((Object)original);
-
-        public static void Destroy(Object o)
-        {
-            if (o is GameObject go) EngineLoop.DestroyObject(go);
-            else if (o is Component c && !(c is Transform)) { c.gameObject.components.Remove(c); c.destroyed = true; }
-        }
+        public static Object Instantiate(Object original) => Cloner.Clone((GameObject)original);
 
         public static void DontDestroyOnLoad(Object o)
         {

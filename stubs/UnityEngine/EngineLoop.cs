@@ -263,7 +263,6 @@ namespace UnityEngine
     public static class Application
     {
         public static RuntimePlatform platform => RuntimePlatform.LinuxEditor;
-        public static string identifier => "com.example.ballshooter";
         public static void OpenURL(string url) => Console.WriteLine("[OpenURL] " + url);
     }
 
@@ -275,8 +274,7 @@ namespace UnityEngine
 
     public static class Handheld
     {
-        public static int vibrations;
-        public static void Vibrate() => vibrations++;
+        public static void Vibrate() { }
     }
 
     public class TextAsset : Object

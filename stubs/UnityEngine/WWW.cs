@@ -13,14 +13,12 @@ namespace UnityEngine
         static readonly List<WWW> pending = new List<WWW>();
         readonly Task<string> request;
 
-        public string url { get; }
         public bool isDone { get; private set; }
         public string error { get; private set; }
         public string text { get; private set; } = "";
 
         public WWW(string url)
         {
-            this.url = url;
             request = Get(url);
             pending.Add(this);
         }
