@@ -318,7 +318,7 @@ public class DataCtrl {
         return p;
     }
 
-    private int ReadInt(DataObject key) {
+    public int ReadInt(DataObject key) {
         return PlayerPrefs.GetInt(key.ToString(), 0);
     }
 

@@ -181,7 +181,7 @@ public class UtilsCtrl : MonoBehaviour
     public void Restart()
     {
         // A match plays in endless mode; the player's saved mode comes back with the new scene.
-        DataCtrl.Instance.currentMode = PlayerPrefs.GetInt(DataObject.CURRENTMODE.ToString(), 0);
+        DataCtrl.Instance.currentMode = DataCtrl.Instance.ReadInt(DataObject.CURRENTMODE);
         UnityEngine.SceneManagement.SceneManager.LoadScene(1);
     }
 
