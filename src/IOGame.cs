@@ -15,8 +15,6 @@ public class IOGame : MonoBehaviour
     public int robots = 4;
 
     private List<PlayerData> players = new List<PlayerData>();
-    // Each robot's share of what the player really deals, by robot id.
-    private Dictionary<int, float> paces = new Dictionary<int, float>();
     private float matchStartTime;
 
     void Start()
@@ -41,7 +39,8 @@ public class IOGame : MonoBehaviour
     }
 
     /// <summary>
-    /// The robots' damage rates lie around what the player really deals, so any of them may lead.
+    /// Each robot's damage rate is fixed at the start around what a car like the player's lands in
+    /// ordinary play, about half its Dps, so any of them may lead and the player's play sets the place.
     /// </summary>
     public void ShowMatchUI()
     {
@@ -65,7 +64,7 @@ public class IOGame : MonoBehaviour
             PlayerData data = new PlayerData();
             data.playerId = robot.id;
             data.playerName = robot.name;
-            paces[robot.id] = Random.Range(0.5f, 1.5f);
+            data.dps = DataCtrl.Instance.GetDps() / 2 * Random.Range(0.5f, 1.5f);
             players.Add(data);
         }
     }
@@ -82,19 +81,17 @@ public class IOGame : MonoBehaviour
             return;
         }
         float time = Time.time - matchStartTime;
-        float myDps = game.GetEnemyNumKilled() / Mathf.Max(time, 1);
         for (int i = 0; i < players.Count; i++)
         {
             PlayerData data = players[i];
             data.lifeTime = Mathf.FloorToInt(time);
             if (data.isMe)
             {
-                data.dps = myDps;
+                data.dps = game.GetEnemyNumKilled() / Mathf.Max(time, 1);
                 data.score = Mathf.FloorToInt(game.GetEnemyNumKilled());
             }
             else
             {
-                data.dps = myDps * paces[data.playerId];
                 data.score = Mathf.FloorToInt(data.dps * time);
             }
             players[i] = data;

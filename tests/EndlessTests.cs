@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -219,10 +220,15 @@ public class MatchTests
             int rank = DataCtrl.Instance.playerRank;
             int damage = (int)Play.Get<MyGame>("ScriptsMgr").GetEnemyNumKilled();
             Assert.StartsWith(rank + ". Your rank " + damage + " (", rows[rank - 1]);
-            play.StartAndDie(60);
-            play.Tap("Canvas/StartObject/OverPanel/Revive/BtnNoThanks");
+            // The robots keep their own rates, so the player's place follows the play.
+            var places = new HashSet<int> { rank };
+            Assert.True(play.FightUntil(() =>
+            {
+                places.Add(DataCtrl.Instance.playerRank);
+                return Play.Active("Canvas/StartObject/OverPanel/Over") || Play.Active("Canvas/Chest");
+            }, 120));
+            Assert.True(places.Count > 1);
             play.Tap("Canvas/Chest/BtnSkip");
-            // The robots deal around what the player really deals, so a place on the podium is in reach.
             rank = DataCtrl.Instance.playerRank;
             Assert.InRange(rank, 1, 3);
             Assert.Equal(rank.ToString(), play.Text("Canvas/StartObject/OverPanel/Over/Match/Rank"));
@@ -234,6 +240,12 @@ public class MatchTests
             play.Wait(1);
             Assert.Equal("Endless", play.Text("Canvas/StartObject/Menu/Mode/ModeText"));
             Assert.Equal("Best: 0", play.Text("Canvas/StartObject/Hud/BestScore"));
+            // A player who never fires ends last, with no stars.
+            play.Do("tap Canvas/StartObject/Menu/Mode/BtnMatch", "tap Canvas/IOGame/StartPanel/BtnStart", "wait 60",
+                "tap Canvas/StartObject/OverPanel/Revive/BtnNoThanks", "tap Canvas/Chest/BtnSkip", "wait 1");
+            Assert.Equal("5", play.Text("Canvas/StartObject/OverPanel/Over/Match/Rank"));
+            Assert.Equal("+0", play.Text("Canvas/StartObject/OverPanel/Over/Match/Stars"));
+            Assert.Equal((6 - rank).ToString(), play.Text("Canvas/StartObject/Hud/Stars"));
             play.Quit();
         }, clock.Url, prefs);
     }
