@@ -10,6 +10,7 @@ public class Buff : MonoBehaviour {
     public void Init() {
         // The fill is reset at once so the icon does not show the last value for a frame before
         // Update runs.
+        fillAmount = 1;
         transform.GetChild(0).GetComponent<Image>().fillAmount = 1;
         gameObject.SetActive(true);
     }

@@ -51,6 +51,7 @@ public class CommonDrop : MonoBehaviour {
 	/// already waiting are shown before these.
 	/// </summary>
 	public void ShowDrop(HashSet<DropData> list, bool chest = false) {
+        bool showing = dropList.Count > 0;
         // Inserting at index 0 keeps the entry currently on screen at the end, so CloseDrop still
         // removes the entry that is being shown.
         dropList.InsertRange(0, list);
@@ -59,6 +60,10 @@ public class CommonDrop : MonoBehaviour {
         // Only the latest call's flag counts. If a chest drop is queued behind a non-chest one,
         // the game-over panel follows the whole queue.
         isChest = chest;
+        // An entry already on screen has been applied; the new ones wait for it to be closed.
+        if (showing) {
+            return;
+        }
         switch (dropType) {
 			case DropType.COIN:
 				// Coins are granted here, when the popup opens. The later double-coins reward adds
@@ -429,11 +434,15 @@ public class CommonDrop : MonoBehaviour {
             GameObject coin = ParticlePool.Instance.GetPooledObject(Vector3.zero, 2);
             coin.SetActive(true);
 
+            // The doubled entry is done: the next queued one shows, or the popup closes after the last.
+            dropList.RemoveAt(dropList.Count - 1);
+            if (dropList.Count > 0) {
+                ShowDrops(dropList);
+                return;
+            }
             if (isChest) {
                 GameObject.Find("Canvas/StartObject/OverPanel").GetComponent<OverPanel>().ShowGameOver();
             }
-            // Closes the popup at once, without using CloseDrop. Any other entries still in
-            // dropList stay in it and show up ahead of the next ShowDrop.
             gameObject.SetActive(false);
         }
     }

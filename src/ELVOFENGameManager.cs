@@ -21,7 +21,8 @@ public class ELVOFENGameManager {
 
     // can't instantiate directly
     private ELVOFENGameManager() {
-        mHighestPostedEndlessScore = DataCtrl.Instance.bestScoreEndless;
+        // Nothing is posted yet: sign-in posts the saved best endless score.
+        mHighestPostedEndlessScore = 0;
         mHighestPostedEndlessTime = DataCtrl.Instance.bestEndlessTime;
     }
 
@@ -158,7 +159,7 @@ public class ELVOFENGameManager {
     void PostEndlessTimeToLeaderboard(float postTime) {
         float newTime = postTime;
         if(Authenticated && newTime > mHighestPostedEndlessTime) {
-            string ID = "YOUR_ENDLESS_LEADERBOARD_ID";
+            string ID = "YOUR_ENDLESS_TIME_LEADERBOARD_ID";
             Social.ReportScore(Mathf.FloorToInt (newTime * 100), ID, (bool success) => {
                 Debug.Log("*** HandleEndlessTimeReported: success = " + success);
             });

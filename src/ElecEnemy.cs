@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -9,6 +10,7 @@ public class ElecEnemy : MonoBehaviour
 	float hurt;
 	float timeDuration;
 	float collisionTime;
+	Dictionary<Collider, float> collisionTimes = new Dictionary<Collider, float>();
 	bool isHide = true;
 	void Start()
 	{
@@ -39,6 +41,7 @@ public class ElecEnemy : MonoBehaviour
 		isHide = true;
 
 		collisionTime = Time.time;
+		collisionTimes.Clear();
 
 		// Damage per tick is the given hp scaled by tank parm5.
 		hurt = hp * DataCtrl.Instance.carLists[DataCtrl.Instance.selectedTank].parm5;
@@ -80,11 +83,13 @@ public class ElecEnemy : MonoBehaviour
 			return;
 		}
 
-		// While overlapping, damage repeats every parm8 seconds. collisionTime is shared, so the
-		// first overlapping target to tick resets the timer for the others.
-		if (Time.time - collisionTime >= DataCtrl.Instance.carLists[DataCtrl.Instance.selectedTank].parm8)
+		// While overlapping, damage repeats every parm8 seconds, timed for each target on its own
+		// from the field's start.
+		float lastTime;
+		if (!collisionTimes.TryGetValue(other, out lastTime)) lastTime = collisionTime;
+		if (Time.time - lastTime >= DataCtrl.Instance.carLists[DataCtrl.Instance.selectedTank].parm8)
 		{
-			collisionTime = Time.time;
+			collisionTimes[other] = Time.time;
 
 			if (other.tag == "Enemy")
 			{

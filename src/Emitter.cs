@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 #pragma warning disable 0618
 /// <summary>
@@ -40,7 +41,7 @@ public class Emitter : MonoBehaviour
 	{
 		ShowTankModel(DataCtrl.Instance.selectedTank, false);
 
-		speed = float.Parse(DataCtrl.Instance.commonData.emitterMoveSpeed);
+		speed = float.Parse(DataCtrl.Instance.commonData.emitterMoveSpeed, CultureInfo.InvariantCulture);
 	}
 	public GameObject GetSelectedTank()
 	{
@@ -208,7 +209,7 @@ public class Emitter : MonoBehaviour
 	}
 	public void ResetSpeedScale()
 	{
-		speed = float.Parse(DataCtrl.Instance.commonData.emitterMoveSpeed);
+		speed = float.Parse(DataCtrl.Instance.commonData.emitterMoveSpeed, CultureInfo.InvariantCulture);
 	}
 
 	public void SetSafeStatus(bool safe, bool isPropEnemy = false)

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using DG.Tweening;
 #pragma warning disable 0618
@@ -226,7 +227,7 @@ public class Enemy : MonoBehaviour
 					}
 				}
 				// Extra coins roll against coinsBaojiRate read as a 0–1 fraction.
-				bool extra = (UnityEngine.Random.Range(0f, 100f) / 100f < float.Parse(DataCtrl.Instance.commonData.coinsBaojiRate));
+				bool extra = (UnityEngine.Random.Range(0f, 100f) / 100f < float.Parse(DataCtrl.Instance.commonData.coinsBaojiRate, CultureInfo.InvariantCulture));
 				GameObject.Find("ScriptsMgr").GetComponent<MyGame>().createCoins(num, this.transform.position , extra, eData.isPropEnemy);
 
 				ParticlePool.Instance.SetCoinsExtra(extra);

@@ -33,13 +33,13 @@ public class GACtrl: MonoBehaviour {
 	public void LogStageProgressionEventStart(int stage){
 		// Event ids look like "Stage_12" under "Level_Progress", and start, complete and fail must
 		// use the same stage so they pair up.
-		GameAnalytics.NewProgressionEvent (GAProgressionStatus.Start, "Stage_" + stage, "Level_Progress");
+		GameAnalytics.NewProgressionEvent (GAProgressionStatus.Start, "Level_Progress", "Stage_" + stage);
 	}
 	public void LogStageProgressionEventComplete(int stage, int score){
-		GameAnalytics.NewProgressionEvent (GAProgressionStatus.Complete, "Stage_" + stage, "Level_Progress", score);
+		GameAnalytics.NewProgressionEvent (GAProgressionStatus.Complete, "Level_Progress", "Stage_" + stage, score);
 	}
 	public void LogStageProgressionEventFail(int stage){
-		GameAnalytics.NewProgressionEvent (GAProgressionStatus.Fail, "Stage_" + stage, "Level_Progress");
+		GameAnalytics.NewProgressionEvent (GAProgressionStatus.Fail, "Level_Progress", "Stage_" + stage);
 	}
 	public void LogAdsProgressionEventStart(string adsType){
 		GameAnalytics.NewProgressionEvent (GAProgressionStatus.Start, "VideoAds", adsType);

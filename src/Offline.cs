@@ -1,5 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -45,6 +46,7 @@ public class Offline : MonoBehaviour {
         }
 
         SplitTime(www.error, www.text);
+        www.Dispose();
     }
 
     private void SplitTime (string error, string dateTime)
@@ -72,7 +74,7 @@ public class Offline : MonoBehaviour {
         offlineTime.text = UtilsCtrl.Instance.FormatTime(a);
         // Seconds are floored, then multiplied by the base rate and the level bonus and floored
         // again, e.g. 100 s * 0.5 * 1.2 = 60 coins.
-        coins = Mathf.FloorToInt(a * float.Parse(DataCtrl.Instance.commonData.offlineCoinsBase) * DataCtrl.Instance.offlineCoins[DataCtrl.Instance.offlineCoinsLv].bonus);
+        coins = Mathf.FloorToInt(a * float.Parse(DataCtrl.Instance.commonData.offlineCoinsBase, CultureInfo.InvariantCulture) * DataCtrl.Instance.offlineCoins[DataCtrl.Instance.offlineCoinsLv].bonus);
         offlineCoins.text = "+" + coins;
     }
 
@@ -86,11 +88,11 @@ public class Offline : MonoBehaviour {
             GameObject goonEnemyObj = ParticlePool.Instance.GetPooledObject(Vector3.zero, 2, -1);
             goonEnemyObj.SetActive(true);
 
-            // The counter restarts from zero and the login time moves to the fetched time, so the
-            // same span cannot be paid twice.
+            // The counter restarts from zero and the login time moves to the fetched time plus the
+            // time counted since the fetch, so the same span cannot be paid twice.
             timeCount = 0;
 
-            DataCtrl.Instance.loginTime = DataCtrl.Instance.timeNow;
+            DataCtrl.Instance.loginTime = System.Convert.ToDateTime(DataCtrl.Instance.timeNow).AddSeconds(Time.time - startWWWTime).ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture);
             DataCtrl.Instance.WriteUserLocalStringData(DataObject.LOGINTIME, DataCtrl.Instance.loginTime);
         }
     }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -33,7 +34,7 @@ public class OfflineReward : MonoBehaviour {
         // The last list element is the total seconds; elements 0 to 2 fill the time text.
         int a = offlineTime[offlineTime.Count - 1];
         // Rounds up, unlike the floor in Offline, so a short span can still pay at least one coin.
-        coins = Mathf.CeilToInt(a * float.Parse(DataCtrl.Instance.commonData.offlineCoinsBase) * DataCtrl.Instance.offlineCoins[DataCtrl.Instance.offlineCoinsLv].bonus);
+        coins = Mathf.CeilToInt(a * float.Parse(DataCtrl.Instance.commonData.offlineCoinsBase, CultureInfo.InvariantCulture) * DataCtrl.Instance.offlineCoins[DataCtrl.Instance.offlineCoinsLv].bonus);
 
         // The isGotOfflineCoins flag is set when the popup opens, so it shows at most once even if
         // it is closed without collecting.

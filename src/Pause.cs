@@ -20,8 +20,6 @@ public class Pause : MonoBehaviour {
         scoreText.text = DataCtrl.Instance.localizationData.score;
         resumeText.text = DataCtrl.Instance.localizationData.continues;
         homeText.text = DataCtrl.Instance.localizationData.home;
-        best.text = (DataCtrl.Instance.currentMode == 0 ? DataCtrl.Instance.bestScore : DataCtrl.Instance.bestScoreEndless) + string.Empty;
-        score.text = GameObject.Find("Canvas").GetComponent<UICtrl>().GetScoreCount().ToString();
 
     }
 
@@ -44,6 +42,9 @@ public class Pause : MonoBehaviour {
         {
             AudioCtrl.Instance.PauseBgm(AudioType.BGMNORMAL);
         }
+        // The scores are filled on each pause, as they change during the run.
+        best.text = (DataCtrl.Instance.currentMode == 0 ? DataCtrl.Instance.bestScore : DataCtrl.Instance.bestScoreEndless) + string.Empty;
+        score.text = GameObject.Find("Canvas").GetComponent<UICtrl>().GetScoreCount().ToString();
         gameObject.SetActive(true);
         // Time scale 0 freezes scaled time; it is set back to 1 in OnBtnResume.
         Time.timeScale = 0f;

@@ -47,6 +47,7 @@ public class SdkCtrl : MonoBehaviour {
     private float startTime;
     private float startWWWTime;
     private int isReady = 0;
+    private float timeScaleBeforePause = 1;
     private bool isSceneLoaded = false;
 
     public Text welcome;
@@ -309,14 +310,15 @@ public class SdkCtrl : MonoBehaviour {
         }
 
         SplitTime(www.error, www.text);
+        www.Dispose();
     }
 
     private void SplitTime(string error ,string dateTime)
     {
-        // Any request error or a blank body leaves isGotTime false, so no dates or streak values
-        // change on this run.
+        // Any request error or a body that is blank or no date leaves isGotTime false, so no dates
+        // or streak values change on this run.
         if(!string.IsNullOrEmpty(error) || dateTime == string.Empty
-                || dateTime.Trim() == string.Empty)
+                || dateTime.Trim() == string.Empty || !DateTime.TryParse(dateTime, out _))
         {
             DataCtrl.Instance.isGotTime = false;
         }
@@ -381,20 +383,22 @@ public class SdkCtrl : MonoBehaviour {
     }
 
     /// <summary>
-    /// Time is frozen while the app is backgrounded and restored to normal speed on resume.
+    /// Time is frozen while the app is backgrounded and restored on resume to the speed it had, so a
+    /// paused game stays paused.
     /// </summary>
     void OnApplicationPause(bool pause)
     {
         if(pause)
         {
             // Pause the game - we will need to hide
+            timeScaleBeforePause = Time.timeScale;
             Time.timeScale = 0;
 
         }
         else
         {
             // Resume the game - we're getting focus again
-            Time.timeScale = 1;
+            Time.timeScale = timeScaleBeforePause;
         }
             
     }

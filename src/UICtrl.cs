@@ -477,14 +477,14 @@ public class UICtrl : MonoBehaviour
             // Posts the stage just cleared, before currentStage moves on, so the leaderboard gets
             // the finished stage and not the new one.
             ELVOFENGameManager.Instance.PostLevelToLeaderboard(DataCtrl.Instance.currentStage);
+            // Runs before currentStage moves on, so currentStage+1 here is the one-based number of
+            // the stage just cleared, as its start event logged it.
+            GACtrl.Instance.LogStageProgressionEventComplete(DataCtrl.Instance.currentStage+1, Mathf.CeilToInt(scoreCount));
 
             DataCtrl.Instance.currentStage = DataCtrl.Instance.GetNextStage();
             DataCtrl.Instance.WriteUserLocalIntData(DataObject.CURRENTSTAGE, DataCtrl.Instance.currentStage);
 
             DynamicCtrl.Instance.ResetContinuousFailTimes();
-            // Runs after currentStage has moved on, so currentStage+1 here is the one-based number
-            // of the new stage.
-            GACtrl.Instance.LogStageProgressionEventComplete(DataCtrl.Instance.currentStage+1, Mathf.CeilToInt(scoreCount));
         } else if (DataCtrl.Instance.currentMode == (int)GameMode.ENDLESS) {
             DataCtrl.Instance.currentEndlessStage = DataCtrl.Instance.GetNextEndlessStage();
 

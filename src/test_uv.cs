@@ -15,8 +15,8 @@ public class test_uv : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-		v2.x += Time.fixedDeltaTime * xspeed;
-		v2.y += Time.fixedDeltaTime * yspeed;
+		v2.x += Time.deltaTime * xspeed;
+		v2.y += Time.deltaTime * yspeed;
 		GetComponent<Renderer> ().materials [0].mainTextureOffset = v2;
 	}
 }

@@ -66,7 +66,12 @@ public class EndlessTests
 
             // The next run in the session begins again at the first endless stage.
             Assert.True(play.Tap("Canvas/StartObject/OverPanel/Over/BtnRestart"));
-            play.Do("wait 1", "press 540 600", "wait 1.1", "release");
+            play.Wait(1);
+            // The score and the time have boards of their own.
+            Assert.True(play.Tap("Canvas/StartObject/Menu/BtnRank"));
+            Assert.Contains("YOUR_ENDLESS_LEADERBOARD_ID = " + DataCtrl.Instance.bestScoreEndless + ",", play.Log);
+            Assert.Contains("YOUR_ENDLESS_TIME_LEADERBOARD_ID = ", play.Log);
+            play.Do("press 540 600", "wait 1.1", "release");
             Assert.Equal(GameStatus.GAMING, Play.Status);
             Assert.Equal(0, DataCtrl.Instance.currentEndlessStage);
             play.Quit();

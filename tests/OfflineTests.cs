@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using Xunit;
 
 public class OfflineTests
@@ -39,14 +40,19 @@ public class OfflineTests
         }, clock.Url, prefs);
     }
 
-    // Job 3: the live counter counts up from the last collect and its button pays the coins.
+    // Job 3: the live counter counts up from the last collect and its button pays the coins; the next
+    // launch pays only the time after them.
     [Fact]
     public void LiveOfflineCounterCountsUpAndPays()
     {
         using var clock = new Clock();
+        var prefs = Launch.Prefs();
         Launch.Run(a =>
         {
-            var play = new Play(a);
+            // On a device whose numbers take a decimal comma.
+            var play = new Play(a, 0);
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            play.Wait(2);
             Assert.Equal("Collect", play.Text("Canvas/StartObject/Offline/BtnGet/GetText"));
             play.Wait(61);
             Assert.StartsWith("00:01:0", play.Text("Canvas/StartObject/Offline/OfflineTime"));
@@ -55,7 +61,17 @@ public class OfflineTests
             Assert.Equal("3", play.Text("Canvas/StartObject/Hud/Coins"));
             Assert.Equal("+0", play.Text("Canvas/StartObject/Offline/OfflineCoins"));
             play.Quit();
-        }, clock.Url, Launch.Prefs());
+        }, clock.Url, prefs);
+
+        // An hour after that launch, less the 61 s already paid: 3539 s (and the seconds the launches
+        // take) x 0.05.
+        clock.server.Shift = TimeSpan.FromHours(1);
+        Launch.Run(a =>
+        {
+            var play = new Play(a);
+            Assert.InRange(Play.Int(play.Text("Canvas/OfflineReward/OfflineCoin")), 177, 178);
+            play.Quit();
+        }, clock.Url, prefs);
     }
 
     // A clock behind the last login pays nothing, and the offline level raises what time away pays.
@@ -74,7 +90,10 @@ public class OfflineTests
         clock.server.Shift = TimeSpan.FromHours(1);
         Launch.Run(a =>
         {
-            var play = new Play(a);
+            // On a device whose numbers take a decimal comma.
+            var play = new Play(a, 0);
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            play.Wait(2);
             // 3600 s (and the seconds the launch takes) x 0.05 x the level-2 bonus 1.4.
             Assert.InRange(Play.Int(play.Text("Canvas/OfflineReward/OfflineCoin")), 252, 253);
             play.Quit();

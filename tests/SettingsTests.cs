@@ -38,7 +38,7 @@ public class SettingsTests
             Assert.True(play.Tap("Canvas/StartObject/UpgradeObject/List1/BtnUpgrade"));
             play.Do("press 540 600", "wait 1.5", "release");
             foreach (var e in new[] { "design UpgradeLevel:Fire 1", "progression Start ModePlayed:levelMode", "progression Start CarUsed:car_0",
-                "progression Start SceneUsed:scene_0", "progression Start Stage_1:Level_Progress" })
+                "progression Start SceneUsed:scene_0", "progression Start Level_Progress:Stage_1" })
                 Assert.Contains("[GameAnalytics] " + e, play.Log);
             play.Quit();
         }, clock.Url, Launch.Prefs("COINSAMOUNT=100"));

@@ -77,9 +77,20 @@ public class StartScreenTests
             Assert.True(play.Tap("Canvas/CommonDrop/BtnCollect"));
             Assert.Equal("X 50", play.Text("Canvas/CommonDrop/DropCount"));
             Assert.Equal("50", play.Text("Canvas/StartObject/Hud/Coins"));
+            // A drop that comes while one shows waits for it, and the doubled one passes on to it.
+            UtilsCtrl.Instance.ShowDrop(new List<DropData> { new DropData { dropType = DropType.COIN, num = 30 } });
+            Assert.Equal("X 50", play.Text("Canvas/CommonDrop/DropCount"));
+            Assert.Equal("50", play.Text("Canvas/StartObject/Hud/Coins"));
             Assert.True(play.Tap("Canvas/CommonDrop/BtnDouble"));
-            Assert.Equal("150", play.Text("Canvas/StartObject/Hud/Coins"));
+            Assert.Equal("X 30", play.Text("Canvas/CommonDrop/DropCount"));
+            Assert.Equal("180", play.Text("Canvas/StartObject/Hud/Coins"));
+            play.Wait(1);
+            Assert.True(play.Tap("Canvas/CommonDrop/BtnCollect"));
             Assert.False(Play.Active("Canvas/CommonDrop"));
+            // A later drop shows and pays only itself.
+            UtilsCtrl.Instance.ShowDrop(new List<DropData> { new DropData { dropType = DropType.COIN, num = 20 } });
+            Assert.Equal("X 20", play.Text("Canvas/CommonDrop/DropCount"));
+            Assert.Equal("200", play.Text("Canvas/StartObject/Hud/Coins"));
             play.Quit();
         }, clock.Url, Prefs("DAILYREWARD=10"));
     }
@@ -279,8 +290,7 @@ public class StoreAndLinkTests
         }, clock.Url, Launch.Prefs(), "1", NoAdsProduct);
     }
 
-    // Job 20: sign-in posts the level and stars (the endless best counts as posted until a run beats
-    // it); the rank button shows the boards.
+    // Job 20: sign-in posts the stars, the endless best and the level; the rank button shows the boards.
     [Fact]
     public void LeaderboardsShowThePostedValues()
     {
@@ -289,7 +299,7 @@ public class StoreAndLinkTests
         {
             var play = new Play(a);
             Assert.True(play.Tap("Canvas/StartObject/Menu/BtnRank"));
-            Assert.Contains("[leaderboards] YOUR_STARS_LEADERBOARD_ID = 6, YOUR_LEVEL_LEADERBOARD_ID = 4", play.Log);
+            Assert.Contains("[leaderboards] YOUR_STARS_LEADERBOARD_ID = 6, YOUR_ENDLESS_LEADERBOARD_ID = 90, YOUR_LEVEL_LEADERBOARD_ID = 4", play.Log);
             play.Quit();
         }, clock.Url, Launch.Prefs("STARSAMOUNT=6", "BESTSCOREENDLESS=90", "CURRENTSTAGE=3"));
     }

@@ -30,6 +30,9 @@ namespace UnityEngine
             return await response.Content.ReadAsStringAsync();
         }
 
+        /// <summary>Drops a request not yet finished; a finished one holds nothing more.</summary>
+        public void Dispose() => pending.Remove(this);
+
         internal static void CompletePending()
         {
             foreach (var www in pending.ToArray())
